@@ -554,6 +554,7 @@ namespace eltaLix {
             } else {
                 // The subtitle is fetched in the background; until it arrives mediaSub keeps
                 // whatever it last held.
+                Directory.CreateDirectory(Path.GetDirectoryName(srtPath));
                 WebClient wcSrt = new WebClient();
                 wcSrt.DownloadFileCompleted += new AsyncCompletedEventHandler(wcSrt_DownloadFileCompleted);
                 wcSrt.DownloadFileAsync(
