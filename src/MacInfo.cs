@@ -28,14 +28,17 @@ namespace eltaLix
                 ManagementObjectCollection moc = mc.GetInstances();
                 foreach (ManagementObject mo in moc)
                 {
-                    if (mo["IPEnabled"].ToString() == "True")
+                    using (mo)
                     {
-                        macStr = mo["MacAddress"].ToString();
-                        break;
+                        if (mo["IPEnabled"].ToString() == "True")
+                        {
+                            macStr = mo["MacAddress"].ToString();
+                            break;
+                        }
                     }
                 }
-                moc = null;
-                mc = null;
+                moc.Dispose();
+                mc.Dispose();
                 // WMI gives 00:1A:2B:3C:4D:5E style; stripping colons gives 001A2B3C4D5E, matching
                 // the first step's format.
                 if (!string.IsNullOrEmpty(macStr)) { macStr = macStr.Replace(":", "").ToUpper(); }

@@ -38,8 +38,11 @@ namespace eltaLix {
         public MainWindow() {
             InitializeComponent();
 
-            SongInfoService.AppSoapClient songInfoProxy = new SongInfoService.AppSoapClient();
-            songInfoProxy.SetUse(MacInfo.GetMacAddress());
+            // Without the service the window still opens; FillMediaList then shows each list's error.
+            try {
+                SongInfoService.AppSoapClient songInfoProxy = new SongInfoService.AppSoapClient();
+                songInfoProxy.SetUse(MacInfo.GetMacAddress());
+            } catch { }
         }
 
         private void Window_Loaded(object sender, RoutedEventArgs e) {
@@ -203,7 +206,16 @@ namespace eltaLix {
                         Random r = new Random();
                         // Random.Next(miCount) yields 0..miCount-1, matching the registered names.
                         // The loop retries until it finds an existing item with a different
-                        // SongID, so it only ends if at least one other song is listed.
+                        // SongID, so it runs only if at least one other song is listed; if none
+                        // is, nothing plays, as at the end of the sequence.
+                        bool otherListed = false;
+                        for (int i = 0; i < this.miCount && !otherListed; i++) {
+                            MediaListItem other = this.FindName("medialistitem" + i) as MediaListItem;
+                            otherListed = other != null && other.SongID != this.curItem.SongID;
+                        }
+                        if (!otherListed) {
+                            break;
+                        }
                         MediaListItem mli = this.FindName("medialistitem" + r.Next(this.miCount)) as MediaListItem;
                         while (mli == null || (mli != null && mli.SongID == this.curItem.SongID)) {
                             mli = this.FindName("medialistitem" + r.Next(this.miCount)) as MediaListItem;
@@ -552,19 +564,20 @@ namespace eltaLix {
             if (File.Exists(srtPath)) {
                 this.LoadMediaSub(srtPath);
             } else {
-                // The subtitle is fetched in the background; until it arrives mediaSub keeps
-                // whatever it last held.
+                // The subtitle is fetched in the background; until it arrives no subtitle shows.
+                mediaSub = null;
                 Directory.CreateDirectory(Path.GetDirectoryName(srtPath));
                 WebClient wcSrt = new WebClient();
                 wcSrt.DownloadFileCompleted += new AsyncCompletedEventHandler(wcSrt_DownloadFileCompleted);
                 wcSrt.DownloadFileAsync(
                 new Uri("http://media.example/egVideo/" + this.curItem.SongID + ".srt"),
-                   srtPath
+                   srtPath, srtPath
                 );
             }
 
             string mp4Path = baseMedia + ".mp4";
             if (File.Exists(mp4Path)) {
+                this.InitMediaPlayer();
                 this.MediaOpen(mp4Path);
             } else {
                 this.InitMediaPlayer();
@@ -578,10 +591,12 @@ namespace eltaLix {
         }
 
         private void wcSrt_DownloadFileCompleted(object sender, AsyncCompletedEventArgs e) {
-            // The path is rebuilt from the current item when the download ends, so it follows
-            // whichever song is selected at that moment.
-            string srtPath = AppDomain.CurrentDomain.SetupInformation.ApplicationBase + "Media\\"
-                + this.curItem.SongID + ".srt";
+            // The path comes with the download; a subtitle for a song no longer selected is kept
+            // on disk but not loaded.
+            string srtPath = (string)e.UserState;
+            if (this.curItem == null || this.curItem.SongID != Path.GetFileNameWithoutExtension(srtPath)) {
+                return;
+            }
             if (e.Error == null && File.Exists(srtPath)) {
                 this.LoadMediaSub(srtPath);
             } else {
