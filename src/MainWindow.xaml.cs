@@ -576,11 +576,10 @@ namespace eltaLix {
             }
 
             string mp4Path = baseMedia + ".mp4";
+            this.InitMediaPlayer();
             if (File.Exists(mp4Path)) {
-                this.InitMediaPlayer();
                 this.MediaOpen(mp4Path);
             } else {
-                this.InitMediaPlayer();
                 // The video is downloaded to a .tmp file and renamed on completion, so a partial
                 // file is never taken for a finished .mp4 by the existence checks.
                 string tmpPath = baseMedia + ".tmp";
