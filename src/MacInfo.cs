@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using System.Net.NetworkInformation;
 using System.Management;
 
@@ -11,7 +10,7 @@ namespace eltaLix
         {
             string macStr = "";
             NetworkInterface[] adapters = NetworkInterface.GetAllNetworkInterfaces();
-            foreach (NetworkInterface n in adapters.ToList())
+            foreach (NetworkInterface n in adapters)
             {
                 // Only the first up adapter is checked; if it has no address, as with loopback,
                 // the string stays empty and WMI is tried.
