@@ -304,9 +304,9 @@ namespace eltaLix {
 
         private void mediaslider_MouseMove(object sender, System.Windows.Input.MouseEventArgs e) {
             if (e.LeftButton == MouseButtonState.Pressed) {
-                // The thumb position is scaled to the slider's 613 px width and shifted left by 80
+                // The thumb position is scaled to the slider's width (613 px) and shifted left by 80
                 // to centre the tip over it, e.g. halfway gives 226.5.
-                mediatip.Margin = new Thickness((mediaslider.Value / mediaslider.Maximum) * 613 - 80, 0, 0, 0);
+                mediatip.Margin = new Thickness((mediaslider.Value / mediaslider.Maximum) * mediaslider.Width - 80, 0, 0, 0);
                 this.mediaplayer.Position = new TimeSpan(0, 0, (int)mediaslider.Value);
                 mediapositionnum.Content = ((int)this.mediaplayer.Position.TotalMinutes).ToString("D2") + ":"
                 + this.mediaplayer.Position.Seconds.ToString("D2");
