@@ -204,22 +204,20 @@ namespace eltaLix {
                 case PlayMode.random:
                     if (this.curItem != null) {
                         Random r = new Random();
-                        // Random.Next(miCount) yields 0..miCount-1, matching the registered names.
-                        // The loop retries until it finds an existing item with a different
-                        // SongID, so it runs only if at least one other song is listed; if none
-                        // is, nothing plays, as at the end of the sequence.
-                        bool otherListed = false;
-                        for (int i = 0; i < this.miCount && !otherListed; i++) {
+                        // The registered names run from 0 to miCount-1. One of the existing items
+                        // with a different SongID is picked at random; if none is listed, nothing
+                        // plays, as at the end of the sequence.
+                        List<MediaListItem> others = new List<MediaListItem>();
+                        for (int i = 0; i < this.miCount; i++) {
                             MediaListItem other = this.FindName("medialistitem" + i) as MediaListItem;
-                            otherListed = other != null && other.SongID != this.curItem.SongID;
+                            if (other != null && other.SongID != this.curItem.SongID) {
+                                others.Add(other);
+                            }
                         }
-                        if (!otherListed) {
+                        if (others.Count == 0) {
                             break;
                         }
-                        MediaListItem mli = this.FindName("medialistitem" + r.Next(this.miCount)) as MediaListItem;
-                        while (mli == null || (mli != null && mli.SongID == this.curItem.SongID)) {
-                            mli = this.FindName("medialistitem" + r.Next(this.miCount)) as MediaListItem;
-                        }
+                        MediaListItem mli = others[r.Next(others.Count)];
                         this.ShowMediaListItem(mli);
                         this.MediaListItem_MouseLeftButtonUp(mli, null);
                     }
